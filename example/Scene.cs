@@ -1,7 +1,6 @@
-using System;
 using UnityEngine;
 
-// The game's scene and level prefabs as the Unity editor would hold them, built in code, and the host's input.
+// The scene that the Unity editor would hold, built in code, and the host's input.
 public static class Scene
 {
     public static PlayerController Build()
@@ -13,47 +12,47 @@ public static class Scene
         game.moveSpeed = 5;
         game.gravity = 1;
         game.laserMultiplier = 20;
-        game.initialPlayerTransform = new Vector2(0, 1);
+        game.initialPlayerTransform.y = 1;
         game.emptyFirst = new GameObject("EmptyFirst");
         game.blackScreenObject = new GameObject("BlackScreen", typeof(Animator));
         game.endScreenPanel = new GameObject("EndScreen", typeof(Animator));
         game.controlsPanel = new GameObject("Controls", typeof(Animator));
-        game.levelList = new[] { Level("Level1", 2, 1), Level("Level2", 1, 0), Level("Level3", 1, 0) };
+        game.levelList = [LevelPrefab("Level1", 2), LevelPrefab("Level2", 1), LevelPrefab("Level3", 1)];
         return game;
     }
 
-    // Laid out relative to the spawn point (-4.73, 4.33): the anchor stands at (12, 17) in the world.
-    static GameObject Level(string name, int open, int closed)
+    static GameObject LevelPrefab(string name, int open)
     {
-        var root = Make(name, null, 0, 0, typeof(Level));
+        var root = new GameObject(name, typeof(Level));
         root.SetActive(false);
         var level = root.GetComponent<Level>();
         level.socketCount = open;
-        for (int i = 0; i < open + closed; i++)
-            WithThirdChild(Make("Socket" + i, root, i, -4, typeof(Collider), typeof(Animator), typeof(Socket))).GetComponent<Socket>().openSocket = i < open;
-        WithThirdChild(Make("Anchor", root, 16.73f, 12.67f, typeof(AnchorPoint)));
-        Make("Ground", root, 0, -5, typeof(Collider), typeof(Ground));
-        Make("Sas", root, 5, 8, typeof(Collider), typeof(Animator), typeof(Sas));
-        level.doorBottom = Make("DoorBottom", root, 5, 7);
-        level.doorTop = Make("DoorTop", root, 5, 9, typeof(Collider));
+        // The last socket is a closed one.
+        for (int i = 0; i <= open; i++)
+            WithThirdChild(Make("Socket" + i, root, typeof(Collider), typeof(Animator), typeof(Socket))).GetComponent<Socket>().openSocket = i < open;
+        // (12, 17) in the world.
+        WithThirdChild(Make("Anchor", root, typeof(AnchorPoint))).transform.localPosition = new Vector3(16.73f, 12.67f, 0);
+        Make("Ground", root, typeof(Collider), typeof(Ground));
+        Make("Sas", root, typeof(Collider), typeof(Animator), typeof(Sas));
+        level.doorBottom = Make("DoorBottom", root);
+        level.doorTop = Make("DoorTop", root, typeof(Collider));
         level.doorTop.GetComponent<Collider>().enabled = false;
-        level.doorParticle = Make("DoorParticle", root, 5, 9);
+        level.doorParticle = Make("DoorParticle", root);
         level.doorParticle.SetActive(false);
         return root;
     }
 
-    static GameObject Make(string name, GameObject parent, float x, float y, params Type[] components)
+    static GameObject Make(string name, GameObject parent, params Type[] components)
     {
         var made = new GameObject(name, components);
-        made.transform.SetParent(parent?.transform);
-        made.transform.localPosition = new Vector3(x, y, 0);
+        made.transform.SetParent(parent.transform);
         return made;
     }
 
     // A socket's plasma ball and an anchor's point VFX: the third child, hidden at first.
     static GameObject WithThirdChild(GameObject holder)
     {
-        for (int i = 0; i < 3; i++) Make("Part" + i, holder, 0, 0).SetActive(i < 2);
+        for (int i = 0; i < 3; i++) Make("Part" + i, holder).SetActive(i < 2);
         return holder;
     }
 
@@ -65,17 +64,22 @@ public static class Scene
     public static void Touch(string trigger)
     {
         Engine.touching.Add(GameObject.Find(trigger));
-        Engine.Frame();
+        Frames(2);
         Engine.touching.Clear();
         Engine.Frame();
     }
 
+    public static void Solve()
+    {
+        for (int i = 0; i < Level.emptySocketCount; i++) Touch("Socket" + i);
+    }
+
     // Holds the left button over the anchor until the player is out of the level (y >= 13).
-    public static void Climb(Transform player)
+    public static void Climb()
     {
         Engine.mouseOver = GameObject.Find("Anchor");
         Input.held.Add(KeyCode.Mouse0);
-        while (player.position.y < 13) Engine.Frame();
+        while (Engine.toucher.transform.position.y < 13) Engine.Frame();
         Input.held.Clear();
         Engine.mouseOver = null;
     }

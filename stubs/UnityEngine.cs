@@ -1,17 +1,11 @@
-// Stand-in for the Unity engine: the members that src/ calls, and the player loop, input and contacts that a
-// host (example/, tests/) drives. There is no physics, ray casting, rendering or animation.
-using System;
+// Stand-in for the Unity engine: what src/ calls, and a player loop that the host drives. No physics or rendering.
 using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine;
 
-public struct Vector3
+public record struct Vector3(float x, float y, float z)
 {
-    public float x, y, z;
-    public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
     public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -20,11 +14,7 @@ public struct Vector3
     public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 }
 
-public struct Vector2
-{
-    public float x, y;
-    public Vector2(float x, float y) { this.x = x; this.y = y; }
-}
+public record struct Vector2(float x, float y);
 
 public struct Quaternion { public static Quaternion identity; }
 
@@ -67,7 +57,7 @@ public class Object
 
 public class GameObject : Object
 {
-    public string name, tag = "Untagged";
+    public string name, tag;
     public bool activeSelf { get; private set; } = true;
     public readonly Transform transform;
     internal readonly List<Component> components = new();
@@ -86,16 +76,12 @@ public class GameObject : Object
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
     public static GameObject Find(string name) => Engine.objects.Find(o => o.name == name && o.activeInHierarchy);
 
-    public void SendMessage(string methodName, object value)
-    {
-        foreach (var component in components.ToList()) Call(component, methodName, value);
-    }
+    public void SendMessage(string methodName, object value) => components.ToList().ForEach(c => Call(c, methodName, value));
 
     internal T Add<T>(T component) where T : Component
     {
         component.gameObject = this;
         components.Add(component);
-        if (component is MonoBehaviour script) Engine.scripts.Add(script);
         return component;
     }
 }
@@ -110,7 +96,7 @@ public class Component : Object
 
 public class Transform : Component
 {
-    public Transform parent { get; private set; }
+    internal Transform parent;
     internal readonly List<Transform> children = new();
     public Vector3 localPosition;
 
@@ -122,11 +108,7 @@ public class Transform : Component
 
     public Transform GetChild(int index) => children[index];
 
-    public void SetParent(Transform parent)
-    {
-        this.parent = parent;
-        parent?.children.Add(this);
-    }
+    public void SetParent(Transform parent) => (this.parent = parent)?.children.Add(this);
 }
 
 public class Collider : Component { public bool enabled = true; }
@@ -150,15 +132,10 @@ public class MonoBehaviour : Component
     public void StartCoroutine(IEnumerator routine) => Engine.Resume(routine);
 }
 
-public class WaitForSeconds
-{
-    internal readonly float seconds;
-    public WaitForSeconds(float seconds) => this.seconds = seconds;
-}
+public class WaitForSeconds(float seconds) { internal readonly float seconds = seconds; }
 
 public static class Input
 {
-    // Set by the host for the coming frame: keys (KeyCode, or Unity's key names) and axes.
     public static readonly HashSet<object> held = new();
     public static readonly Dictionary<string, float> axes = new();
     internal static readonly HashSet<object> heldBefore = new();
@@ -172,21 +149,15 @@ public static class Time { public static float deltaTime = 0.02f, time; }
 
 public static class Physics { public static Vector3 gravity = new(0, -9.81f, 0); }
 
-public static class Application
-{
-    public static bool quitRequested;
-    public static void Quit() => quitRequested = true;
-}
+public static class Application { public static bool quitRequested; public static void Quit() => quitRequested = true; }
 
 public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
 
-// The engine's player loop, run by the host one frame at a time.
 public static class Engine
 {
     internal static readonly List<GameObject> objects = new();
-    internal static readonly List<MonoBehaviour> scripts = new();
     static readonly List<(IEnumerator routine, float at)> waiting = new();
-    // Set by the host: the triggers that toucher is inside, and the object the mouse is over.
+    // Set by the host.
     public static readonly HashSet<GameObject> touching = new();
     public static Collider toucher;
     public static GameObject mouseOver;
@@ -196,12 +167,9 @@ public static class Engine
     public static void Frame()
     {
         Run(s => !s.started, "Start");
-        foreach (var trigger in touching.Union(touched).ToList())
-            if (trigger.GetComponent<Collider>().enabled)
-                foreach (var message in !touching.Contains(trigger) ? ["OnTriggerExit"] : touched.Contains(trigger) ? ["OnTriggerStay"] : new[] { "OnTriggerEnter", "OnTriggerStay" })
-                    trigger.SendMessage(message, toucher);
-        touched.Clear();
-        touched.UnionWith(touching);
+        foreach (var trigger in touching.Union(touched).Where(t => t.GetComponent<Collider>().enabled).ToList())
+            trigger.SendMessage(touched.Add(trigger) ? "OnTriggerEnter" : touching.Contains(trigger) ? "OnTriggerStay" : "OnTriggerExit", toucher);
+        touched.IntersectWith(touching);
         if (mouseWasOver != mouseOver) mouseWasOver?.SendMessage("OnMouseExit", null);
         mouseOver?.SendMessage("OnMouseOver", null);
         mouseWasOver = mouseOver;
@@ -218,19 +186,17 @@ public static class Engine
 
     static void Run(Func<MonoBehaviour, bool> due, string methodName)
     {
-        for (int i = 0; i < scripts.Count; i++)
-            if (due(scripts[i]) && scripts[i].gameObject.activeInHierarchy)
+        for (int i = 0; i < objects.Count; i++)
+            foreach (var script in objects[i].components.OfType<MonoBehaviour>().Where(s => due(s) && s.gameObject.activeInHierarchy))
             {
-                scripts[i].started = true;
-                Object.Call(scripts[i], methodName);
+                script.started = true;
+                Object.Call(script, methodName);
             }
     }
 
-    // Loads an empty scene: no objects, coroutines, input or time.
     public static void Clear()
     {
         objects.Clear();
-        scripts.Clear();
         waiting.Clear();
         touching.Clear();
         touched.Clear();
@@ -239,11 +205,10 @@ public static class Engine
         Input.heldBefore.Clear();
         Input.axes.Clear();
         Time.time = 0;
-        Application.quitRequested = false;
     }
 
     internal static void Resume(IEnumerator routine)
     {
-        if (routine.MoveNext()) waiting.Add((routine, Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
+        if (routine.MoveNext()) waiting.Add((routine, Time.time + ((WaitForSeconds)routine.Current).seconds));
     }
 }
