@@ -79,7 +79,7 @@ public static class Scene
     {
         Engine.mouseOver = GameObject.Find("Anchor");
         Input.held.Add(KeyCode.Mouse0);
-        while (Engine.toucher.transform.position.y < 13) Engine.Frame();
+        while (Engine.toucher.transform.position.y < 13 && Time.time < 60) Engine.Frame();
         Input.held.Clear();
         Engine.mouseOver = null;
     }
