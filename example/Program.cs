@@ -1,9 +1,8 @@
 using UnityEngine;
+using static Scene;
 
 // Plays each job, doing the engine's part: the frames, the input, what the player touches.
-var player = Scene.Build().transform;
-GameObject Find(string name) => GameObject.Find(name);
-bool Param(string name, string parameter) => Find(name).GetComponent<Animator>().GetBool(parameter);
+var player = Build().transform;
 void Say(string step) => Console.WriteLine($"{step}; player at {player.position}, beam {AnchorPoint.laserDirection}");
 
 Engine.Frame();
@@ -13,7 +12,7 @@ Engine.Frame();
 Input.axes.Clear();
 Say("Move: axes (1, 1)");
 Engine.touching.Add(Find("Ground"));
-Scene.Frames(2);
+Frames(2);
 var onGround = Ground.allowMove;
 Engine.touching.Clear();
 Engine.Frame();
@@ -23,7 +22,7 @@ Input.held.Add(KeyCode.Mouse0);
 Engine.Frame();
 Say($"Pull: VFX shown {vfx.activeSelf}, gravity {PlayerController.gravityScale}");
 Input.held.Clear();
-Scene.Frames(10);
+Frames(10);
 Say($"Pull: released, gravity {PlayerController.gravityScale}");
 Input.held.Add(KeyCode.Mouse1);
 Engine.Frame();
@@ -39,24 +38,24 @@ Engine.mouseOver = null;
 Engine.Frame();
 Say($"Push: anchor left, VFX shown {vfx.activeSelf}");
 Input.held.Clear();
-Scene.Touch("Socket2");
-Scene.Touch("Socket0");
-Scene.Touch("Socket0");
+Touch("Socket2");
+Touch("Socket0");
+Touch("Socket0");
 Say($"Sockets: closed, open twice: filled {Socket.completeSocketCount} of {Level.emptySocketCount}, solved {Socket.success}");
-Scene.Touch("Socket1");
+Touch("Socket1");
 Say($"Sockets: last: solved {Socket.success}, OpenBool {Param("Socket1", "OpenBool")}");
 Say($"Door: particles shown {Find("DoorParticle") != null}, top collider {Find("DoorTop").GetComponent<Collider>().enabled}");
 for (int level = 2; level <= 4; level++)
 {
-    Scene.Climb();
+    Climb();
     Say($"Next level: FadeTrigger {Param("BlackScreen", "FadeTrigger")}");
-    Scene.Frames(26);
+    Frames(26);
     Say($"Next level: 0.5 s later, Level{level} shown {Find("Level" + level) != null}");
-    Scene.Solve();
+    Solve();
 }
 Say($"End: EndScreenOn {Param("EndScreen", "EndScreenOn")}");
 Input.held.Add("space");
-Scene.Touch("Sas");
+Touch("Sas");
 Say($"Controls: ControlOut {Param("Controls", "ControlOut")}; Airlock: SasBool {Param("Sas", "SasBool")}");
 Input.held.Add("escape");
 Engine.Frame();

@@ -56,6 +56,10 @@ public static class Scene
         return holder;
     }
 
+    public static GameObject Find(string name) => GameObject.Find(name);
+
+    public static bool Param(string name, string parameter) => Find(name).GetComponent<Animator>().GetBool(parameter);
+
     public static void Frames(int count)
     {
         for (int i = 0; i < count; i++) Engine.Frame();
@@ -63,7 +67,7 @@ public static class Scene
 
     public static void Touch(string trigger)
     {
-        Engine.touching.Add(GameObject.Find(trigger));
+        Engine.touching.Add(Find(trigger));
         Frames(2);
         Engine.touching.Clear();
         Engine.Frame();
@@ -77,7 +81,7 @@ public static class Scene
     // Holds the left button over the anchor until the player is out of the level (y >= 13).
     public static void Climb()
     {
-        Engine.mouseOver = GameObject.Find("Anchor");
+        Engine.mouseOver = Find("Anchor");
         Input.held.Add(KeyCode.Mouse0);
         while (Engine.toucher.transform.position.y < 13 && Time.time < 60) Engine.Frame();
         Input.held.Clear();

@@ -1,15 +1,14 @@
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 // Each test plays the example's scene, cleared, through the stand-in's frame loop.
 public class GameTests
 {
-    readonly Transform player = Scene.Build().transform;
+    readonly Transform player = Build().transform;
 
     public GameTests() => Engine.Frame();
 
-    static GameObject Find(string name) => GameObject.Find(name);
-    static bool Param(string name, string parameter) => Find(name).GetComponent<Animator>().GetBool(parameter);
     static bool ThirdChildShown(string name) => Find(name).transform.GetChild(2).gameObject.activeSelf;
 
     // A frame over the anchor with the button held; gives the unit vector toward it.
@@ -47,7 +46,7 @@ public class GameTests
         Engine.Frame();
         Assert.Equal(0.3f, Ground.allowMove);
         Engine.touching.Add(Find("Ground"));
-        Scene.Frames(2);
+        Frames(2);
         Assert.Equal(1, Ground.allowMove);
     }
 
@@ -59,7 +58,7 @@ public class GameTests
         Assert.True(ThirdChildShown("Anchor") && player.position.y > y);
         Assert.Equal(0.007, PlayerController.gravityScale, 0.0001);
         Input.held.Clear();
-        Scene.Frames(10);
+        Frames(10);
         Assert.Equal(0.077, PlayerController.gravityScale, 0.0001);
     }
 
@@ -82,32 +81,32 @@ public class GameTests
     [Fact]
     public void SocketsCountOpenOnesOnceAndTheLastOneSolvesTheLevel()
     {
-        Scene.Touch("Socket2");
-        Scene.Touch("Socket0");
-        Scene.Touch("Socket0");
+        Touch("Socket2");
+        Touch("Socket0");
+        Touch("Socket0");
         Assert.True(Socket.completeSocketCount == 1 && ThirdChildShown("Socket0") && !Socket.success);
-        Scene.Touch("Socket1");
+        Touch("Socket1");
         Assert.True(Socket.success && !Param("Socket1", "OpenBool"));
     }
 
     [Fact]
     public void SolvedLevelOpensTheDoor()
     {
-        Scene.Solve();
+        Solve();
         Assert.True(Find("DoorParticle") != null && Find("DoorTop").GetComponent<Collider>().enabled);
     }
 
     [Fact]
     public void NextLevelWaitsForThePlayerOutAndTheFade()
     {
-        Scene.Solve();
-        Scene.Frames(30);
+        Solve();
+        Frames(30);
         Assert.False(Param("BlackScreen", "FadeTrigger"));
-        Scene.Climb();
+        Climb();
         Assert.True(Param("BlackScreen", "FadeTrigger"));
-        Scene.Frames(20);
+        Frames(20);
         Assert.NotNull(Find("Level1"));
-        Scene.Frames(6);
+        Frames(6);
         Assert.True(Find("Level1") == null && Find("Level2") != null && player.position == new Vector3(0, 1, 0));
     }
 
@@ -119,9 +118,9 @@ public class GameTests
         for (int level = 1; level <= 3; level++)
         {
             Assert.False(Param("EndScreen", "EndScreenOn"));
-            Scene.Solve();
-            Scene.Climb();
-            Scene.Frames(26);
+            Solve();
+            Climb();
+            Frames(26);
         }
         Assert.True(Param("EndScreen", "EndScreenOn") && log.ToString().Contains("Endgame") && Find("Level3") != null);
     }
@@ -130,7 +129,7 @@ public class GameTests
     public void KeysAndTheAirlockSetTheirFlags()
     {
         Input.held.Add("space");
-        Scene.Touch("Sas");
+        Touch("Sas");
         Assert.True(Param("Controls", "ControlOut") && Param("Sas", "SasBool"));
         Input.held.Add("escape");
         Engine.Frame();
