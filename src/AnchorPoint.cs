@@ -74,5 +74,6 @@ public class AnchorPoint : MonoBehaviour
         pointVFX.SetActive(false);
         laser = new Vector3(0, 0, 0);
         laserDirection = new Vector3(0, 0, 0);
+        priorityMouse = false;
     }
 }

@@ -63,7 +63,7 @@ public class GameTests
     }
 
     [Fact]
-    public void PushIsWeakerBothButtonsPullAndLettingGoClearsTheBeam()
+    public void PushIsWeakerBothButtonsPullAndLettingGoOrLeavingClearsTheBeam()
     {
         Assert.Equal(0, (OverAnchor(KeyCode.Mouse1) * 0.7f + AnchorPoint.laserDirection).magnitude, 0.001);
         Assert.True(OverAnchor(KeyCode.Mouse0).y * AnchorPoint.laserDirection.y > 0);
@@ -76,6 +76,12 @@ public class GameTests
         Engine.Frame();
         Assert.Equal(new Vector3(), AnchorPoint.laserDirection);
         Assert.False(ThirdChildShown("Anchor"));
+        OverAnchor(KeyCode.Mouse0);
+        Engine.mouseOver = null;
+        Input.held.Clear();
+        Frames(2);
+        OverAnchor(KeyCode.Mouse1);
+        Assert.True(AnchorPoint.laserDirection.y < 0);
     }
 
     [Fact]
